@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
 using Brimeto.SCS900.Monogame3D;
 using Brimeto.SCS900.UI;
 using Brimeto.SCS900.Resources;
@@ -29,6 +28,8 @@ static class Program
 
         try
         {
+            ConfigureLogging();
+            logger = Log4NetLogger.Create(log4net.LogManager.GetLogger(typeof(Program)));
             int colorScheme = int.Parse(args[0]);
             int boundaryColor = int.Parse(args[1]);
             int backGroundColor = int.Parse(args[2]);
@@ -191,7 +192,7 @@ static class Program
         appender.Encoding = System.Text.Encoding.UTF8;
         appender.ImmediateFlush = true;
 
-        log4net.Layout.XmlLayoutSchemaLog4j xmlLayout = new log4net.Layout.XmlLayoutSchemaLog4j();
+        log4net.Layout.XmlLayoutSchemaLog4j xmlLayout = new Log4jXmlLayout();
         appender.Layout = xmlLayout;
         appender.LockingModel = new log4net.Appender.FileAppender.ExclusiveLock();
 

@@ -1,0 +1,7 @@
+namespace Brimeto.SCS900.Framework.Data
+{
+    public enum DesignType
+    {
+        CrossSlopeSectionWithSurcharge
+    }
+}
