@@ -66,6 +66,7 @@ namespace Brimeto.SCS900.Monogame3D
                 m_target = ToVector(cameraTarget);
 
             Color mesh = ToColor(meshColor);
+            Color boundary = ToColor(boundaryColor);
             Vector3 light = Vector3.Normalize(new Vector3(-1, 2, -1));
             List<VertexPositionColor> triangles = new List<VertexPositionColor>();
             List<VertexPositionColor> lines = new List<VertexPositionColor>();
@@ -86,12 +87,12 @@ namespace Brimeto.SCS900.Monogame3D
                     }
                 }
                 foreach (int[] edge in surface.BoundaryEdges)
-                    AddLine(lines, surface.Points[edge[0]], surface.Points[edge[1]], boundaryColor);
+                    AddLine(lines, surface.Points[edge[0]], surface.Points[edge[1]], boundary);
             }
             foreach (View3D_MapObject mapObject in mapObjects)
             {
                 for (int i = 1; i < mapObject.Points.Count; i++)
-                    AddLine(lines, mapObject.Points[i - 1], mapObject.Points[i], mapObject.Color);
+                    AddLine(lines, mapObject.Points[i - 1], mapObject.Points[i], ToColor(mapObject.Color));
             }
             m_triangles = triangles.ToArray();
             m_lines = lines.ToArray();
@@ -138,10 +139,10 @@ namespace Brimeto.SCS900.Monogame3D
                 (float)(point[0] - m_middle[0]));
         }
 
-        private void AddLine(List<VertexPositionColor> lines, double[] from, double[] to, int argb)
+        private void AddLine(List<VertexPositionColor> lines, double[] from, double[] to, Color color)
         {
-            lines.Add(new VertexPositionColor(ToVector(from), ToColor(argb)));
-            lines.Add(new VertexPositionColor(ToVector(to), ToColor(argb)));
+            lines.Add(new VertexPositionColor(ToVector(from), color));
+            lines.Add(new VertexPositionColor(ToVector(to), color));
         }
     }
 }
