@@ -25,6 +25,9 @@ static class Program
             return;
 
         IApplicationLogger logger = null;
+        Brimeto.SCS900.Framework.Data.IDesignSurface ds = null;
+        Brimeto.SCS900.Framework.Data.IDesignSurface ds1 = null;
+        Brimeto.SCS900.Framework.Data.IDesignSurface ds2 = null;
 
         try
         {
@@ -42,7 +45,6 @@ static class Program
             string language = args[9];
             string viewTickets = args[10];
 
-            Brimeto.SCS900.Framework.Data.IDesignSurface ds = null;
             if (!string.IsNullOrEmpty(dbPath))
             {
                 if (File.Exists(dbPath))
@@ -53,7 +55,6 @@ static class Program
                 }
             }
 
-            Brimeto.SCS900.Framework.Data.IDesignSurface ds1 = null;
             if (!string.IsNullOrEmpty(designFile))
             {
                 if (File.Exists(designFile))
@@ -64,7 +65,6 @@ static class Program
                 }
             }
 
-            Brimeto.SCS900.Framework.Data.IDesignSurface ds2 = null;
             if (!string.IsNullOrEmpty(designFile2))
             {
                 if (File.Exists(designFile2))
@@ -93,6 +93,14 @@ static class Program
             {
                 game.Run();
             }
+        }
+        catch (Exception ex)
+        {
+            if (logger != null)
+                logger.Log(LoggingLevels.Info, ex.Message);
+        }
+        finally
+        {
             if (ds != null)
                 ds.Close();
 
@@ -105,11 +113,6 @@ static class Program
             ResetLanguage();
 
             ResourceConfig.Destroy();
-        }
-        catch (Exception ex)
-        {
-            if (logger != null)
-                logger.Log(LoggingLevels.Info, ex.Message);
         }
     }
 
