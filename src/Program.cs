@@ -25,9 +25,9 @@ static class Program
             return;
 
         IApplicationLogger logger = null;
-        Brimeto.SCS900.Framework.Data.IDesignSurface ds = null;
-        Brimeto.SCS900.Framework.Data.IDesignSurface ds1 = null;
-        Brimeto.SCS900.Framework.Data.IDesignSurface ds2 = null;
+        IDesignSurface ds = null;
+        IDesignSurface ds1 = null;
+        IDesignSurface ds2 = null;
 
         try
         {
@@ -41,7 +41,7 @@ static class Program
             string dbPath = args[5];
             string designFile = args[6];
             string designFile2 = args[7];
-            Brimeto.Notelib.Units.GridCoordinate gridCoordinateSystem = (Brimeto.Notelib.Units.GridCoordinate)int.Parse(args[8]);
+            GridCoordinate gridCoordinateSystem = (GridCoordinate)int.Parse(args[8]);
             string language = args[9];
             string viewTickets = args[10];
 
@@ -79,13 +79,12 @@ static class Program
 
             ResourceConfig.Initialize("", "");
 
-            List<Brimeto.SCS900.Framework.Data.View3D_MapObject> mapObjects = null;
+            List<View3D_MapObject> mapObjects = null;
 
             using (StreamReader reader = new StreamReader(viewTickets))
             {
                 string json = reader.ReadToEnd();
-                mapObjects = JsonConvert.DeserializeObject<
-                    List<Brimeto.SCS900.Framework.Data.View3D_MapObject>>(json);
+                mapObjects = JsonConvert.DeserializeObject<List<View3D_MapObject>>(json);
             }
 
             using (GameEngine game = new GameEngine(null, logger, ds, ds1, ds2, gridCoordinateSystem, mapObjects, null, colorScheme,
@@ -180,7 +179,7 @@ static class Program
         log4net.Appender.RollingFileAppender appender = new log4net.Appender.RollingFileAppender();
 
         string rollingResults = "-log.txt";
-        string logPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+        string logPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
             "SCS900GameStart-" + DateTime.Now.ToString("yyyyMMddHHmmss") + rollingResults);
 
         appender.File = logPath;
