@@ -178,9 +178,8 @@ static class Program
 
         log4net.Appender.RollingFileAppender appender = new log4net.Appender.RollingFileAppender();
 
-        string rollingResults = "-log.txt";
         string logPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-            "SCS900GameStart-" + DateTime.Now.ToString("yyyyMMddHHmmss") + rollingResults);
+            "SCS900GameStart-" + DateTime.Now.ToString("yyyyMMddHHmmss") + "-log.txt");
 
         appender.File = logPath;
         appender.AppendToFile = false;
